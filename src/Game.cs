@@ -88,14 +88,14 @@ public class Game : MonoBehaviour {
         // Notes
         for (int j = 0; j < 12; j++) {
             int songIndex = j;
+            songs[songIndex] = new Song();
             // Notes keep file order; InGamePage plays them by index and checks input against that
             // same order.
             foreach (XmlNode note in notesLists[songIndex]) {
                 Note n = new Note();
                 n.position = int.Parse(note["position"].InnerText);
                 n.instrument = int.Parse(note["instrument"].InnerText);
-                // Assumes songs[songIndex] already holds a Song; the constructor only sizes the
-                // array.
+                // songs[songIndex] was made above; the constructor only sizes the array.
                 songs[songIndex].notes.Add(n);
             }
         }
