@@ -12,7 +12,7 @@ public class FNode {
     public float scale { get; set; } = 1;
     // Degrees, clockwise.
     public float rotation { get; set; }
-    public FContainer container { get; internal set; }
+    internal FContainer container;
 
     internal Action update;
     internal bool singleTouch, multiTouch;

@@ -30,8 +30,8 @@ namespace UnityEngine {
             switch (words.Length == 0 ? "" : words[0]) {
                 case "tap":
                     Vector2 position = new Vector2(Number(words[1]), Number(words[2]));
-                    Frame(new FTouch { position = position, tapCount = 1, phase = TouchPhase.Began });
-                    Frame(new FTouch { position = position, tapCount = 1, phase = TouchPhase.Ended });
+                    Frame(new FTouch { position = position, phase = TouchPhase.Began });
+                    Frame(new FTouch { position = position, phase = TouchPhase.Ended });
                     break;
                 case "key":
                     Input.down = Enum.Parse<KeyCode>(words[1]);
