@@ -62,7 +62,7 @@ public class Tween : AbstractTween {
             property = target.GetType().GetProperty(config.propertyName);
             startValue = (float)property.GetValue(target);
         }
-        float t = duration > 0 ? Math.Min(1, (elapsed - config.delay) / duration) : 1;
+        float t = Math.Min(1, (elapsed - config.delay) / duration);
         property.SetValue(target, t < 1 ? startValue + (config.endValue - startValue) * Ease(t) : config.endValue);
         if (t < 1) return false;
         if (config.complete != null) config.complete(this);
