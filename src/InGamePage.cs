@@ -132,7 +132,8 @@ public class InGamePage : Page, FSingleTouchableInterface {
 
     public void Resume() {
         paused = false;
-        EnableUI();
+        // Input comes back only where the demo and messages would have given it back.
+        if (!is_playing && !displaying_message) EnableUI();
         RemoveChild(pauseOverlay);
     }
 
@@ -171,7 +172,7 @@ public class InGamePage : Page, FSingleTouchableInterface {
                 note_index++;
                 if (note_index > notes_reached - 1) {
                     is_playing = false;
-                    EnableUI();
+                    if (!paused) EnableUI();
                 }
             }
             // Pausing only stops the timer; a note already due still plays.
@@ -226,8 +227,9 @@ public class InGamePage : Page, FSingleTouchableInterface {
         Go.to(pad, 0.1f, new TweenConfig()
             .floatProp ("scale", 1));
         pad.Release();
-        // While a message shows, input stays off until its completion handler moves on.
-        if (!is_playing && !displaying_message) EnableUI();
+        // While a message shows, input stays off until its completion handler moves on; while
+        // paused, until Resume.
+        if (!is_playing && !displaying_message && !paused) EnableUI();
     }
 
     public void NextChallenge() {

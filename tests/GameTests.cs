@@ -151,7 +151,12 @@ public class GameTests {
         Assert.DoesNotContain(firstNote, Run("wait 3"));
         Run("tap 0 80");
         Assert.DoesNotContain("PauseOverlay", Run("show"));
-        Assert.Contains(firstNote, Run("wait 1.2"));
+        // Resumed during the song's notes: the pads stay off until they end.
+        Assert.DoesNotContain("sound:", Run(TapPad(5)));
+        // Paused in the frame the last note sounds: the pads stay off under the overlay.
+        Assert.Contains(firstNote, Run("wait 0.9", "tap 170 374"));
+        Assert.DoesNotContain("sound:", Run("wait 0.2", TapPad(11)));
+        Run("tap 0 80");
 
         Run(TapPad(song.notes[0].instrument), "tap 170 374", "tap 0 -80");
         Assert.Contains("LevelPage", Run("show"));
