@@ -74,7 +74,7 @@ public class Game : MonoBehaviour {
     	XmlDocument doc = new XmlDocument();
         doc.LoadXml(song_file.text);
 
-        // soundes
+        // sounds
         XmlNodeList soundFiles = doc.SelectNodes("//song/instruments/instrument");
         XmlNodeList notesLists = doc.SelectNodes("//song/noteLists/noteList");
 
@@ -87,16 +87,15 @@ public class Game : MonoBehaviour {
 
         // Notes
         for (int j = 0; j < 12; j++) {
-            int songIndex = j;
-            songs[songIndex] = new Song();
+            songs[j] = new Song();
             // Notes keep file order; InGamePage plays them by index and checks input against that
             // same order.
-            foreach (XmlNode note in notesLists[songIndex]) {
+            foreach (XmlNode note in notesLists[j]) {
                 Note n = new Note();
                 n.position = int.Parse(note["position"].InnerText);
                 n.instrument = int.Parse(note["instrument"].InnerText);
-                // songs[songIndex] was made above; the constructor only sizes the array.
-                songs[songIndex].notes.Add(n);
+                // songs[j] was made above; the constructor only sizes the array.
+                songs[j].notes.Add(n);
             }
         }
     }
@@ -114,7 +113,7 @@ public class Game : MonoBehaviour {
     }
 
     public int GetLevelHearts(int levelIndex) {
-        string prefsKey = new System.Text.StringBuilder("level_").Append(levelIndex).Append("_hearts").ToString();
+        string prefsKey = "level_" + levelIndex + "_hearts";
         // -1 marks a locked level; level 0 reads as 0 when unsaved, so the first level always
         // starts unlocked.
         int hearts = Prefs.Get(prefsKey, -1);
@@ -123,7 +122,7 @@ public class Game : MonoBehaviour {
     }
 
     public void SetLevelHearts(int levelIndex, int hearts) {
-        string prefsKey = new System.Text.StringBuilder("level_").Append(levelIndex).Append("_hearts").ToString();
+        string prefsKey = "level_" + levelIndex + "_hearts";
         Prefs.Set(prefsKey, hearts);
     }
 
@@ -137,9 +136,8 @@ public class Game : MonoBehaviour {
     }
 
     public int GetLevelScore (int levelIndex) {
-        string prefsKey = new System.Text.StringBuilder("level_").Append(levelIndex).Append("_score").ToString ();
-        int score = Prefs.Get(prefsKey, 0);
-        return score;
+        string prefsKey = "level_" + levelIndex + "_score";
+        return Prefs.Get(prefsKey, 0);
     }
 
     public int LevelScore {
@@ -147,7 +145,7 @@ public class Game : MonoBehaviour {
             return this.GetLevelScore(currentLevel);
         }
         set {
-            string prefsKey = new System.Text.StringBuilder("level_").Append(currentLevel).Append("_score").ToString();
+            string prefsKey = "level_" + currentLevel + "_score";
             Prefs.Set (prefsKey, value); 
         }
     }
