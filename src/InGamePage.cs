@@ -138,12 +138,10 @@ public class InGamePage : Page, FSingleTouchableInterface {
     }
 
     public override bool HandleSingleTouchBegan(FTouch touch) {
-        Pad pad;
         Vector2 lpos;
 
-        foreach (Pad p in pads) {
-            pad = p;
-            lpos = p.GlobalToLocal(touch.position);
+        foreach (Pad pad in pads) {
+            lpos = pad.GlobalToLocal(touch.position);
             if (pad.hitRect.Contains(lpos)) HitPad(pad);
         }
         return false;
@@ -160,7 +158,7 @@ public class InGamePage : Page, FSingleTouchableInterface {
 
     public void HandleUpdate() {
         frameCount++;
-        if (is_playing == true) {
+        if (is_playing) {
             Note note = song.notes[note_index];
             // Converts ticks to seconds, e.g. 24 ticks times 0.5 over 48 gives 0.25 s.
             double position = note.position * secPerBeat / posPerBeat;
@@ -196,7 +194,7 @@ public class InGamePage : Page, FSingleTouchableInterface {
         FSoundManager.PlaySound(pad.sound);
 
         // Demo hits hold 0.1 s to be seen; player hits take 0.01 s to stay responsive.
-        if (is_playing == true) Go.to(pad, 0.1f, new TweenConfig()
+        if (is_playing) Go.to(pad, 0.1f, new TweenConfig()
             .floatProp("scale", 0.95f)
             .setEaseType(EaseType.QuadOut)
             .onComplete(HandleHitPadComplete));

@@ -29,10 +29,9 @@ public class LevelPad : FContainer {
             FSprite heart;
             // Three heart slots, filled while i is at most hearts, placed at x -38, 0 and 38.
             for (int i = 1; i < 4 ; i++) {
-                int n = i;
-                if (hearts < n) heart = new FSprite ("level/life-empty");
+                if (hearts < i) heart = new FSprite ("level/life-empty");
                 else heart = new FSprite ("level/life");
-                heart.x = (n - 2) * 38;
+                heart.x = (i - 2) * 38;
                 heart.y = -45;
                 AddChild (heart);
             }
